@@ -13,7 +13,7 @@ namespace Alg_CLIENT_Sample
     {
         public static void Main(string[] args)
         {
-            Manage_FileInOut FileInOut = new Manage_FileInOut("\\Alg_CLIENT_DATA\\BasicInformation.txt");
+            Manage_FileInOut FileInOut = new Manage_FileInOut("Alg_CLIENT_DATA/BasicInformation.txt");
             Manage_Connection network = new Manage_Connection();
             network.Open_Connection(FileInOut.IPaddressSERVER, FileInOut.PortNumberSERVER);
             network.Send_and_Receive(FileInOut.Frequency);
