@@ -119,10 +119,8 @@ namespace Alg_CLIENT_Sample
                 sum_vol += tickList_day[i].VOLUME;
             }
  
-                // Integer division truncates before the value is stored as a float, e.g. sums of
-                // 101 over 2 ticks give 50.
-                avg[0] = sum_price / tickList_day.Count;
-                avg[1] = sum_vol / tickList_day.Count;
+                avg[0] = (float)sum_price / tickList_day.Count;
+                avg[1] = (float)sum_vol / tickList_day.Count;
 
             return avg;
         }
@@ -236,8 +234,8 @@ namespace Alg_CLIENT_Sample
             int index = storeStr_str.Length - 1;
             if(index >= 7)
             {
-                // Takes the 7 letters before the final one; the newest letter is excluded.
-                String str_7 = storeStr_str.Substring(index - 7, 7);
+                // Takes the last 7 letters, the newest included.
+                String str_7 = storeStr_str.Substring(index - 6, 7);
                 for (int i = 0; i < 15; i++)
                 {
                     // Rise patterns are checked before fall patterns at each index, so a buy wins

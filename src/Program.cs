@@ -18,6 +18,7 @@ namespace Alg_CLIENT_Sample
             network.Open_Connection(FileInOut.IPaddressSERVER, FileInOut.PortNumberSERVER);
             network.Send_and_Receive(FileInOut.Frequency);
             network.Wait();
+            network.Close_Connection();
         }
     }
     
@@ -109,15 +110,6 @@ namespace Alg_CLIENT_Sample
                     tick.VOLUME = int.Parse(temptick[4]);
                     tick.X = int.Parse(temptick[5]);
 
-                    //initial Date Comp종목 Add
-                    if (i == 0)
-                    {
-                        Company.Add(tick.CODE);
-                        leftshare.Add(0);
-                        Company_tick.Add(new Company());
-                        Company_tick.ElementAt(i).Add(tick);
-                        Company_tick.ElementAt(i).NewDate(tick, seedMoney, leftshare.ElementAt(i));
-                    }
                     //free array
                     Array.Clear(temptick, 0, 6);
 
@@ -241,7 +233,7 @@ namespace Alg_CLIENT_Sample
                     Console.WriteLine("fail");
             }//while
 
-            Console.WriteLine("{0}", Company);
+            Console.WriteLine("{0}", string.Join(" ", Company.ToArray()));
         }
 
         // Close Connection to SERVER
