@@ -70,7 +70,6 @@ namespace Alg_CLIENT_Sample
         public void Send_and_Receive(int Freq)
         {
             // local variable
-            int i = 0;
             int j;
             // Starts as "TICK" so the loop runs at least once; only an "END" reply ends the loop.
             string str = "TICK";
@@ -226,7 +225,6 @@ namespace Alg_CLIENT_Sample
 
                     // Freq is the sleep interval in milliseconds, not a rate.
                     Thread.Sleep(Freq);   // control request frequency
-                    i++;
 
                 }//if1
                 else
