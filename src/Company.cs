@@ -68,7 +68,7 @@ namespace Alg_CLIENT_Sample
             // rise of 3% or more, which triggers a sell.
             if (OX == 'A' || OX == 'B' || OX == 'C' || OX == 'D')
             {
-                if (seedMoney >= (tick.PRICE) * 100)
+                if (seedMoney >= (tick.PRICE) * 100.33)
                 {
                     return 1;
                 }
@@ -242,7 +242,7 @@ namespace Alg_CLIENT_Sample
                     // a tie at the same index.
                     if (GetLCS(str_7, rise_str[i]) > 5 && seedMoney >= tick.PRICE)
                     {
-                        if (seedMoney >= (tick.PRICE * 100))
+                        if (seedMoney >= (tick.PRICE * 100.33))
                         {
                             return 1;
                         }
@@ -265,7 +265,7 @@ namespace Alg_CLIENT_Sample
                     // needs at least 6 letters.
                     if (GetLCS(storeStr_str, rise_str[i]) > 5 && seedMoney >= tick.PRICE)
                     {
-                        if (seedMoney >= (tick.PRICE * 100))
+                        if (seedMoney >= (tick.PRICE * 100.33))
                         {
                             return 1;
                         }

@@ -33,15 +33,14 @@ namespace Alg_CLIENT_Sample
 		}
 		private string[] Read_BasicInformation(string File_Path)
 		{
-			// Holds exactly four lines; a file with more than four lines throws
-			// IndexOutOfRangeException.
+			// Holds the first four lines; any lines after them are not read.
 			string[] inform = new string[4];
 			int n = 0;
 
 			FileStream inFile = new FileStream (File_Path, FileMode.Open, FileAccess.Read);
 			StreamReader Reader = new StreamReader (inFile);
 
-			while (!Reader.EndOfStream) {
+			while (!Reader.EndOfStream && n < 4) {
 				inform [n] = Reader.ReadLine ();
 				n++;
 			}

@@ -71,7 +71,8 @@ namespace Alg_CLIENT_Sample
         {
             // local variable
             int j;
-            // Starts as "TICK" so the loop runs at least once; only an "END" reply ends the loop.
+            // Starts as "TICK" so the loop runs at least once; an "END" reply or a closed connection
+            // ends the loop.
             string str = "TICK";
             char[] splitStr = { '/' };
             // Signal codes from NewDate and startLCS: 1 buys 100 shares, 3 buys as many as the
@@ -98,7 +99,7 @@ namespace Alg_CLIENT_Sample
                     // time, price, volume and X.
                     str = READ_Stream.ReadLine();
 
-                    if (str.Equals("END") == true) break;
+                    if (str == null || str.Equals("END") == true) break;
  
                     //data divide
                     String[] temptick = str.Split(splitStr, StringSplitOptions.RemoveEmptyEntries);
@@ -137,14 +138,14 @@ namespace Alg_CLIENT_Sample
                               }
                               else if (check_DATE == 3)
                               {
-                                  // Integer division gives the whole number of shares the cash
-                                  // covers, e.g. 1,000,000 at 30,000 gives 33.
-                                  WRITE_Stream.WriteLine(tick.CODE + "/B/" + seedMoney / tick.PRICE);
+                                  // The whole number of shares the cash covers with the 0.33% fee
+                                  // on top, e.g. 1,000,000 at 30,000 gives 33.
+                                  WRITE_Stream.WriteLine(tick.CODE + "/B/" + (int)(seedMoney / (tick.PRICE * 1.0033)));
                                   WRITE_Stream.Flush();
-                                  leftshare[j] += seedMoney / tick.PRICE;
+                                  leftshare[j] += (int)(seedMoney / (tick.PRICE * 1.0033));
                                   // The fee is 33/10000 of the spent amount, e.g. 990,000 spent
                                   // costs 3,267.
-                                  seedMoney = seedMoney - (tick.PRICE * (seedMoney / tick.PRICE)) - (int)(tick.PRICE * (seedMoney / tick.PRICE)) * 33 / 10000;
+                                  seedMoney = seedMoney - (tick.PRICE * (int)(seedMoney / (tick.PRICE * 1.0033))) - (int)(tick.PRICE * (int)(seedMoney / (tick.PRICE * 1.0033))) * 33 / 10000;
                                   break;
                               }
                               else if (check_DATE == 2)
@@ -176,10 +177,10 @@ namespace Alg_CLIENT_Sample
                                   }
                                   else if (LCScheck == 3)
                                   {
-                                      WRITE_Stream.WriteLine(tick.CODE + "/B/" + seedMoney / tick.PRICE);
+                                      WRITE_Stream.WriteLine(tick.CODE + "/B/" + (int)(seedMoney / (tick.PRICE * 1.0033)));
                                       WRITE_Stream.Flush();
-                                      leftshare[j] += seedMoney / tick.PRICE;
-                                      seedMoney = seedMoney - (tick.PRICE * (seedMoney / tick.PRICE)) - (int)(tick.PRICE * (seedMoney / tick.PRICE)) * 33 / 10000;
+                                      leftshare[j] += (int)(seedMoney / (tick.PRICE * 1.0033));
+                                      seedMoney = seedMoney - (tick.PRICE * (int)(seedMoney / (tick.PRICE * 1.0033))) - (int)(tick.PRICE * (int)(seedMoney / (tick.PRICE * 1.0033))) * 33 / 10000;
                                       break;
                                   }
                                   else if (LCScheck == 2)
