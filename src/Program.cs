@@ -128,7 +128,7 @@ namespace Alg_CLIENT_Sample
                               check_DATE = Company_tick.ElementAt(j).NewDate(tick, seedMoney, leftshare.ElementAt(j));
                               if (check_DATE == 1)
                               {
-                                  WRITE_Stream.WriteLine(tick.CODE + "/B/" + '1' + '0' + '0');
+                                  WRITE_Stream.WriteLine(tick.CODE + "/B/100");
                                   WRITE_Stream.Flush();
                                   leftshare[j] += 100;
                                   // The fee here is a fixed 0.33 of one share price, while the
@@ -150,7 +150,7 @@ namespace Alg_CLIENT_Sample
                               }
                               else if (check_DATE == 2)
                               {
-                                  WRITE_Stream.WriteLine(tick.CODE + "/S/" + '1' + '0' + '0');
+                                  WRITE_Stream.WriteLine(tick.CODE + "/S/100");
                                   WRITE_Stream.Flush();
                                   leftshare[j] -= 100;
                                   seedMoney += tick.PRICE * 100;
@@ -169,7 +169,7 @@ namespace Alg_CLIENT_Sample
                                   int LCScheck = Company_tick.ElementAt(j).startLCS(tick, seedMoney, leftshare.ElementAt(j));
                                   if (LCScheck == 1)
                                   {
-                                      WRITE_Stream.WriteLine(tick.CODE + "/B/" + '1' + '0' + '0');
+                                      WRITE_Stream.WriteLine(tick.CODE + "/B/100");
                                       WRITE_Stream.Flush();
                                       leftshare[j] += 100;
                                       seedMoney = seedMoney - (tick.PRICE * 100) - (int)(tick.PRICE * 0.33);
@@ -185,7 +185,7 @@ namespace Alg_CLIENT_Sample
                                   }
                                   else if (LCScheck == 2)
                                   {
-                                      WRITE_Stream.WriteLine(tick.CODE + "/S/" + '1' + '0' + '0');
+                                      WRITE_Stream.WriteLine(tick.CODE + "/S/100");
                                       WRITE_Stream.Flush();
                                       leftshare[j] -= 100;
                                       seedMoney += tick.PRICE * 100;
