@@ -93,7 +93,7 @@ namespace Alg_CLIENT_Sample
             StringBuilder builder = new StringBuilder();
             foreach (char value in storeStr)
             {
-                builder.Append(value).Append("");
+                builder.Append(value);
             }
             storeStr_str = builder.ToString();
             return 5;

@@ -26,7 +26,7 @@ namespace Alg_CLIENT_Sample
 				// second gives 250.
 				this.Freq = (int) (1000f / String_to_Int (Basic_Information [2]));
 			} else {
-				this.Freq = (int) 1;
+				this.Freq = 1;
 				Console.WriteLine (" 'Repetition Times per sec' in BasicInformation.txt file is inappropriate ");
 			}
 			this.Number_Of_Company = String_to_Int (Basic_Information [3]);
@@ -67,7 +67,7 @@ namespace Alg_CLIENT_Sample
 			for (i = 0; i <= strLength - 1 ; i ++) {
 				// Each digit is scaled by ten for every digit after it, e.g. "250" gives 200 + 50
 				// + 0.
-				num2 = (int) (strings[i] - '0');
+				num2 = strings[i] - '0';
 				
 				for(int j = 0; j < strLength - 1 - i; j ++)
 				{

@@ -78,7 +78,6 @@ namespace Alg_CLIENT_Sample
             // Signal codes from NewDate and startLCS: 1 buys 100 shares, 3 buys as many as the
             // cash covers, 2 sells 100, 4 sells all held shares, 5 runs pattern matching.
             int check_DATE = 0;
-            int Comp = 0;
             // Index j in leftshare, Company and Company_tick always refers to the same company
             // code.
             List<int> leftshare = new List<int>();
@@ -123,7 +122,7 @@ namespace Alg_CLIENT_Sample
                             Company_tick.ElementAt(j).Add(tick);
                           // CompareDate looks at the last two stored ticks, so Add must run first
                           // to include the current tick.
-                          if (Company_tick.ElementAt(j).CompareDate(tick) == (int)1)
+                          if (Company_tick.ElementAt(j).CompareDate(tick) == 1)
                           {
                               check_DATE = Company_tick.ElementAt(j).NewDate(tick, seedMoney, leftshare.ElementAt(j));
                               if (check_DATE == 1)
