@@ -139,12 +139,13 @@ namespace Alg_CLIENT_Sample
                               {
                                   // The whole number of shares the cash covers with the 0.33% fee
                                   // on top, e.g. 1,000,000 at 30,000 gives 33.
-                                  WRITE_Stream.WriteLine(tick.CODE + "/B/" + (int)(seedMoney / (tick.PRICE * 1.0033)));
+                                  int buy_share = (int)(seedMoney / (tick.PRICE * 1.0033));
+                                  WRITE_Stream.WriteLine(tick.CODE + "/B/" + buy_share);
                                   WRITE_Stream.Flush();
-                                  leftshare[j] += (int)(seedMoney / (tick.PRICE * 1.0033));
+                                  leftshare[j] += buy_share;
                                   // The fee is 33/10000 of the spent amount, e.g. 990,000 spent
                                   // costs 3,267.
-                                  seedMoney = seedMoney - (tick.PRICE * (int)(seedMoney / (tick.PRICE * 1.0033))) - (int)(tick.PRICE * (int)(seedMoney / (tick.PRICE * 1.0033))) * 33 / 10000;
+                                  seedMoney = seedMoney - (tick.PRICE * buy_share) - (int)(tick.PRICE * buy_share) * 33 / 10000;
                                   break;
                               }
                               else if (check_DATE == 2)
@@ -176,10 +177,11 @@ namespace Alg_CLIENT_Sample
                                   }
                                   else if (LCScheck == 3)
                                   {
-                                      WRITE_Stream.WriteLine(tick.CODE + "/B/" + (int)(seedMoney / (tick.PRICE * 1.0033)));
+                                      int buy_share = (int)(seedMoney / (tick.PRICE * 1.0033));
+                                      WRITE_Stream.WriteLine(tick.CODE + "/B/" + buy_share);
                                       WRITE_Stream.Flush();
-                                      leftshare[j] += (int)(seedMoney / (tick.PRICE * 1.0033));
-                                      seedMoney = seedMoney - (tick.PRICE * (int)(seedMoney / (tick.PRICE * 1.0033))) - (int)(tick.PRICE * (int)(seedMoney / (tick.PRICE * 1.0033))) * 33 / 10000;
+                                      leftshare[j] += buy_share;
+                                      seedMoney = seedMoney - (tick.PRICE * buy_share) - (int)(tick.PRICE * buy_share) * 33 / 10000;
                                       break;
                                   }
                                   else if (LCScheck == 2)
